@@ -41,6 +41,7 @@ public class EndMenu : MonoBehaviour
         int bestScore = Logic.GetInstance().GetBestScore();
 		
 		_stampAnim = stamp.GetComponent<Animator>();
+		InvokeRepeating("TryGettingScores", timeToShowStamp + 0.1f, 0.5f);
 
 		// The stamp shows only when this round matched the best; a zero score never stamps, even
 		// against a zero best.

@@ -34,7 +34,7 @@ public class ForegroundGenerator : MonoBehaviour {
 			return;
 		}
 		
-		if (Logic.GetInstance().GetGameState() == GameState.GAME_INTRO)
+		if (Logic.GetInstance().GetGameState() == Logic.GameState.STATE_MENU)
 		{
 			return;	
 		}

@@ -34,7 +34,7 @@ public class LeaderboardMenu : MonoBehaviour {
     void OnEnable () {
         if (FB.IsLoggedIn) {
             // Scores are requested on every enable and arrive later through ScoreCallback.
-            CodyFacebook.QueryScores (ScoreCallback);
+            TelletixFacebook.QueryScores (ScoreCallback);
             notLoggedInTextObj.SetActive (false);
         } else {
             notLoggedInTextObj.SetActive (true);

@@ -42,6 +42,7 @@ public class LeaderboardsManager : MonoBehaviour
 	
 	public void SignOut()
 	{
+		PlayGamesPlatform.Instance.SignOut();
 	}
 
 	public void ShowLeaderboards()

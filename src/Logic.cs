@@ -427,6 +427,7 @@ public class Logic : MonoBehaviour
 			return;
 		}
 		
+		activeInputIndex = index;
 		_activeInput = inputs[index];
 		_activeInput.enabled = true;
 		

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum EnemyState {
+	ENEMY_RUN,
+	ENEMY_JUMP
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum GenerationMode {
+	MODE_BUILDING,
+	MODE_FOREST
+}
