@@ -265,8 +265,15 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// Stops the behaviours' coroutines and, as Unity does with an Animator switched off, sends
+		/// each animator back to its default state.
+		/// </summary>
 		internal static void Deactivate(GameObject go)
 		{
+			foreach (Animator a in go.GetComponentsInChildren<Animator>()) {
+				a.Play("", -1, 0f);
+			}
 			foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>()) {
 				Deactivate(mb);
 				routines.RemoveAll(r => r.owner == mb);
