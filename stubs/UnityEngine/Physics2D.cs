@@ -1,5 +1,5 @@
 // Stand-in for Unity's 2D physics: axis-aligned boxes, bodies moved by gravity and velocity, trigger
-// and collision messages, and solid boxes pushing dynamic bodies out. No rotation, no friction.
+// and collision messages, and solid boxes pushing dynamic bodies out, with ground friction. No rotation.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -229,6 +229,11 @@ namespace UnityEngine
 				body.transform.position = new Vector3(p.x, p.y + amount, p.z);
 				if (v.y * amount < 0f) {
 					v.y = 0f;
+				}
+				if (amount > 0f) {
+					// A body resting on a box slows as with Unity's default friction (0.4).
+					float slow = 0.4f * System.Math.Abs(gravity.y) * body.gravityScale * Time.fixedDeltaTime;
+					v.x = System.Math.Abs(v.x) <= slow ? 0f : v.x - System.Math.Sign(v.x) * slow;
 				}
 			}
 			body.velocity = v;
