@@ -335,8 +335,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Engine components copy every field; the game's scripts copy what Unity serializes: public or
-		/// [SerializeField] fields of plain, Object, array or List types. Object references into the
+		/// Engine components copy every field; the game's scripts copy what Unity serializes: public
+		/// fields of plain, Object, array or List types. Object references into the
 		/// copied tree are pointed at the copies.
 		/// </summary>
 		static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
@@ -347,7 +347,7 @@ namespace UnityEngine
 					if (f.IsNotSerialized || f.IsInitOnly) {
 						continue;
 					}
-					if (t.Assembly != engine && !((f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))) {
+					if (t.Assembly != engine && !(f.IsPublic && Serializable(f.FieldType))) {
 						continue;
 					}
 					f.SetValue(dst, MapValue(f.GetValue(src), map));

@@ -151,7 +151,7 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void Save()
+		static void Save()
 		{
 			if (_filePath == null) {
 				return;
@@ -199,9 +199,6 @@ namespace UnityEngine
 	{
 		public RangeAttribute(float min, float max) { }
 	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute

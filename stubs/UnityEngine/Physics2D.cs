@@ -9,8 +9,6 @@ namespace UnityEngine
 	public enum RigidbodyConstraints2D
 	{
 		None = 0,
-		FreezePositionX = 1,
-		FreezePositionY = 2,
 		FreezeRotation = 4
 	}
 
@@ -118,14 +116,7 @@ namespace UnityEngine
 					if (!body.isKinematic) {
 						body.velocity = body.velocity + gravity * (body.gravityScale * dt);
 					}
-					Vector2 v = body.velocity;
-					if ((body.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) {
-						v.x = 0f;
-					}
-					if ((body.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) {
-						v.y = 0f;
-					}
-					body.transform.position = body.transform.position + (Vector3)(v * dt);
+					body.transform.position = body.transform.position + (Vector3)(body.velocity * dt);
 				} else if (c is Collider2D col && col.enabled && col.gameObject.activeInHierarchy) {
 					colliders.Add(col);
 				}

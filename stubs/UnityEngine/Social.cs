@@ -32,10 +32,5 @@ namespace UnityEngine
 		{
 			Active.ReportProgress(achievementID, progress, callback);
 		}
-
-		public static void ShowLeaderboardUI()
-		{
-			Active.ShowLeaderboardUI();
-		}
 	}
 }
