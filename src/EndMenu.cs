@@ -50,6 +50,10 @@ public class EndMenu : MonoBehaviour
 		}
     }
 
+	void OnDisable() {
+		CancelInvoke();
+	}
+
 	void ShowStamp() {
 	_stampAnim.Play("NewStampShow");
 	}

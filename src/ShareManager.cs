@@ -42,8 +42,8 @@ public class ShareManager : MonoBehaviour
     {
         // The message and link are URL-escaped together into the tweet text.
         Application.OpenURL("http://twitter.com/intent/tweet?text=" +
-        WWW.EscapeURL(ScoreText(score) + " - " + GameURL()) + "&amp;url=" + WWW.EscapeURL("\t") + "&amp;related=" + WWW.EscapeURL("\t") +
-            "&amp;lang=" + WWW.EscapeURL("en"));
+        WWW.EscapeURL(ScoreText(score) + " - " + GameURL()) + "&url=" + WWW.EscapeURL("\t") + "&related=" + WWW.EscapeURL("\t") +
+            "&lang=" + WWW.EscapeURL("en"));
     }
     public void ShareToFacebook()
     {

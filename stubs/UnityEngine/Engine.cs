@@ -344,7 +344,7 @@ namespace UnityEngine
 			Assembly engine = typeof(Engine).Assembly;
 			for (Type t = src.GetType(); t != typeof(Component); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
-					if (f.IsNotSerialized || f.IsInitOnly) {
+					if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) {
 						continue;
 					}
 					if (t.Assembly != engine && !(f.IsPublic && Serializable(f.FieldType))) {
