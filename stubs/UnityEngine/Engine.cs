@@ -142,9 +142,7 @@ namespace UnityEngine
 			recording = null;
 			frameCount = 0;
 			Time.time = 0f;
-			Input.EndFrame();
-			Input.BeginFrame();
-			Input.EndFrame();
+			Input.Clear();
 			Physics2D.Clear();
 			Printed.Clear();
 		}

@@ -74,6 +74,13 @@ namespace UnityEngine
 			_down = false;
 			_touches = new Touch[0];
 		}
+
+		internal static void Clear()
+		{
+			_nextDown = false;
+			_nextTouches = new Touch[0];
+			EndFrame();
+		}
 	}
 
 	public enum SystemLanguage { English, German, Japanese, Unknown }

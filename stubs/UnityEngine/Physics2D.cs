@@ -160,17 +160,17 @@ namespace UnityEngine
 
 			foreach ((Collider2D a, Collider2D b) in touching) {
 				if (!now.Contains((a, b)) && (a.isTrigger || b.isTrigger) && a && b) {
-					SendPair(a, b, "OnTriggerExit2D", "OnTriggerExit2D", null);
+					SendPair(a, b, "OnTriggerExit2D", null);
 				}
 			}
 			foreach ((Collider2D a, Collider2D b, bool trigger) in events) {
 				bool first = !touching.Contains((a, b));
 				if (trigger) {
 					if (first) {
-						SendPair(a, b, "OnTriggerEnter2D", "OnTriggerEnter2D", null);
+						SendPair(a, b, "OnTriggerEnter2D", null);
 					}
 				} else {
-					SendPair(a, b, first ? "OnCollisionEnter2D" : "OnCollisionStay2D", null, Contact(a.bounds, b.bounds));
+					SendPair(a, b, first ? "OnCollisionEnter2D" : "OnCollisionStay2D", Contact(a.bounds, b.bounds));
 				}
 			}
 			touching = now;
@@ -230,14 +230,15 @@ namespace UnityEngine
 			body.velocity = v;
 		}
 
-		static void SendPair(Collider2D a, Collider2D b, string message, string triggerMessage, ContactPoint2D? contact)
+		/// <summary>A trigger message carries the other collider; a collision message a Collision2D with the contact.</summary>
+		static void SendPair(Collider2D a, Collider2D b, string message, ContactPoint2D? contact)
 		{
 			if (contact.HasValue) {
 				SendTo(a, message, new Collision2D { collider = b, contacts = new ContactPoint2D[] { contact.Value } });
 				SendTo(b, message, new Collision2D { collider = a, contacts = new ContactPoint2D[] { contact.Value } });
 			} else {
-				SendTo(a, triggerMessage, b);
-				SendTo(b, triggerMessage, a);
+				SendTo(a, message, b);
+				SendTo(b, message, a);
 			}
 		}
 
