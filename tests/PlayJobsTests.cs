@@ -229,7 +229,7 @@ public class PlayJobsTests : SceneTest
 	public void HittingAnObstacleEndsTheRunWithTheEndMenuAndReports()
 	{
 		PlayGamesPlatform.Instance.Reset();
-		Play(true, "run 70", "click MainMenu.FacebookButtonClicked");
+		Play(true, "click MainMenu.FacebookButtonClicked", "run 70");
 		Do("run 30", "tap 1500 300");
 		RunUntil(() => Logic.hero.IsDead());
 
