@@ -429,7 +429,7 @@ public static class Scenes
 		generator.startSection = startSection;
 		generator.fallingLeaves = leaves;
 		generator.leavesDuration = 5f;
-		generator.leavesProbability = 0.99f;
+		generator.leavesProbability = 0.01f;
 		return generator;
 	}
 

@@ -38,7 +38,7 @@ public class AchievementsInfo : MonoBehaviour {
 	}
 
 	string GetPlatformSpecificAchievementId(string achievementId){
-		string ios = GetAndroidAchievementWithId (achievementId);
+		string ios = Application.platform == RuntimePlatform.IPhonePlayer ? GetIOSAchievementWithId (achievementId) : GetAndroidAchievementWithId (achievementId);
 
 		return ios;
 	}

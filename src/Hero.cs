@@ -365,7 +365,10 @@ public class Hero : MonoBehaviour
 		case HeroDeath.DIE_BALL_POOL:
 		case HeroDeath.DIE_MUD:
 		case HeroDeath.DIE_BALLOON:
+		case HeroDeath.DIE_BASKETBALL:
 		case HeroDeath.DIE_PLAYER:
+		case HeroDeath.DIE_LOG:
+		case HeroDeath.DIE_BOX:
 		case HeroDeath.DIE_HOLE:
 		case HeroDeath.DIE_RC_CAR:
 		case HeroDeath.DIE_SLIDE:
@@ -500,6 +503,7 @@ public class Hero : MonoBehaviour
 		
 		_anim.Play(heroHighJumpAnimName);
 		SoundManager.GetInstance().PlayAudioSource(trampolineSound);
+		_isGrounded = false;
 		_shouldTrampoline = true;
 		_trampolineForce = new Vector2(jumpForce.x * trampolineFixX, jumpForce.y * trampolineFixY);
 	}

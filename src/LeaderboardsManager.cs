@@ -71,8 +71,12 @@ public class LeaderboardsManager : MonoBehaviour
 	private string GetPlatformSpecificLeaderboardId(string leaderboardId) {
 		string ret = string.Empty;
 		
-		// Always resolves the Android id, whatever the platform.
-		ret = GetAndroidLeaderboardWithId(leaderboardId);
+		// iOS devices get the iOS id; every other platform the Android one.
+		if (Application.platform == RuntimePlatform.IPhonePlayer) {
+			ret = GetIOSLeaderboardWithId(leaderboardId);
+		} else {
+			ret = GetAndroidLeaderboardWithId(leaderboardId);
+		}
 
 		return ret;
 	}

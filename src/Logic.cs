@@ -303,6 +303,7 @@ public class Logic : MonoBehaviour
 	public void ShowPauseMenu()
 	{
 		ButtonClicker.PlayClickSound ();
+		CancelInvoke("Unpause");
 		menuManager.ShowPauseMenu(_score);
 		
 		isPaused = true;

@@ -272,12 +272,12 @@ public class MenuManager : MonoBehaviour
         ChangeState(MenuState.MENU_TUTORIAL_JUMP_GAME);
     }
     /// <summary>
-    /// Does nothing while the game is already paused, so a repeated pause cannot replace the
+    /// Does nothing while the pause menu is already up, so a repeated pause cannot replace the
     /// previous menu with itself.
     /// </summary>
     public void ShowPauseMenu(int score)
     {
-        if (Logic.GetInstance().isPaused)
+        if (_state == MenuState.MENU_PAUSE_GAME)
         {
             return;
         }

@@ -119,7 +119,7 @@ public class ParallaxLayer : MonoBehaviour
             {
                 var childColliders = layerChild.GetComponentsInChildren<Collider2D>();
                 isVisible = CameraUtils.IsVisible2D(childColliders);
-                float r = layerChild.position.x + layerCollider.bounds.size.x;
+                float r = layerChild.position.x + childColliders[0].bounds.size.x;
                 if (r > _lastX && isVisible)
                 {
                     _lastX = r;
@@ -145,7 +145,7 @@ public class ParallaxLayer : MonoBehaviour
             }
             else
             {
-                size = layerCollider.bounds.size;
+                size = layerCollider ? layerCollider.bounds.size : layerChild.GetComponentInChildren<Collider2D>().bounds.size;
                 halfOfLayerWidth = numberRepeatingElements * size.x;
             }
 
@@ -244,7 +244,7 @@ public class ParallaxLayer : MonoBehaviour
             }
             else
             {
-                size = _colliders[i].bounds.size;
+                size = _colliders[i] ? _colliders[i].bounds.size : child.GetComponentInChildren<Collider2D>().bounds.size;
             }
             // Children are placed at local x = 0, w, 2w, … in list order.
             Vector3 newPos = new Vector3(0f + (size.x * i), child.localPosition.y, child.localPosition.z);

@@ -234,7 +234,7 @@ public class SectionGenerator : MonoBehaviour
         PlaceEntrance(_previousArea.areaType);
 
         SetPainter sp = createdExitSection.GetComponent<SetPainter>();
-        if (sp)
+        if (sp && _activeSection && _activeSection.GetComponent<SetPainter>())
         {
             // _activeSection is the entrance just placed when the new area has one. Otherwise it
             // is the last section generated.
@@ -250,7 +250,7 @@ public class SectionGenerator : MonoBehaviour
         // After playing for leavesDuration, a new start waits another leavesDuration. For example,
         // with a duration of 5 started at time 10, the leaves stop at 15 and the next start comes
         // after 20.
-        if (rn > leavesProbability && Time.time > _timeToStartFallingLeaves)
+        if (rn < leavesProbability && Time.time > _timeToStartFallingLeaves)
         {
             fallingLeaves.GetComponent<ParticleSystem>().Play();
             _timeToStopFallingLeaves = Time.time + leavesDuration;

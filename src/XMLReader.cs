@@ -135,7 +135,7 @@ public class XMLReader
                 if (string.IsNullOrEmpty(tagWithAttributesArray[i]))
                     continue;
 
-                attributes.Add(new XMLAttribute(attrWithVals[0], attrWithVals[1].Trim().Substring(1, attrWithVals[1].Length - 2)));
+                attributes.Add(new XMLAttribute(attrWithVals[0], attrWithVals[1].Trim().Substring(1, attrWithVals[1].Trim().Length - 2)));
 
             }
 

@@ -152,6 +152,16 @@ public class MenuJobsTests : SceneTest
 		Assert.True(Logic.hero.transform.position.x > hero.x);
 		Do("focus");
 		Assert.True(Logic.isPaused && Menus.PauseMenu.activeSelf);
+
+		// A pause within the three seconds shows the menu again, and play stays frozen under it.
+		Do("click Logic.LeavePauseMenu", "run 60", "pause", "run 60");
+		hero = Logic.hero.transform.position;
+		Do("run 110");
+		Assert.True(Logic.isPaused);
+		Assert.Equal("PauseMenuShow", Menus.PauseMenu.GetComponent<Animator>().stateName);
+		Assert.Equal(hero, Logic.hero.transform.position);
+		Do("click Logic.LeavePauseMenu", "run 190");
+		Assert.False(Logic.isPaused);
 	}
 
 	// Job 14: options switches kept after a host restart, then switched back on the pause menu.
@@ -358,9 +368,9 @@ public class MenuJobsTests : SceneTest
 		AssertRow(rows[2], "Cid", 3, 3, false);
 	}
 
-	// LeaderboardsManager and AchievementsInfo report under the Android id paired by index; Facebook posts without a board id.
+	// LeaderboardsManager and AchievementsInfo report under the platform's id paired by index; Facebook posts without a board id.
 	[Fact]
-	public void ScoresAndAchievementsAreReportedUnderTheirAndroidIds()
+	public void ScoresAndAchievementsAreReportedUnderTheirPlatformIds()
 	{
 		PlayGamesPlatform games = PlayGamesPlatform.Instance;
 		games.Reset();
@@ -378,5 +388,12 @@ public class MenuJobsTests : SceneTest
 		Assert.True(Printed("Facebook: score 9 posted for Ann"));
 		Assert.Equal(1, Count("Play Games: score"));
 		Assert.Throws<KeyNotFoundException>(() => Logic.leaderboards.PostScoreWithLeaderboardId(1, "unknown", null));
+
+		// On an iOS device the iOS ids are reported.
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Logic.leaderboards.PostScoreWithLeaderboardId(8, "bestDistance", null);
+		Logic.achievementsInfo.UnlockAchievementWithId("score_30");
+		Assert.Equal(8L, games.GetBestScore("ios_bestDistance"));
+		Assert.Equal(100.0, games.GetAchievementProgress("ios_score_30"));
 	}
 }

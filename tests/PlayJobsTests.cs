@@ -206,6 +206,12 @@ public class PlayJobsTests : SceneTest
 		Assert.Equal(0, Logic.GetScore());
 		RunUntil(() => HeroState == "Telletix_Land", 120);
 		Assert.Equal(1, Logic.GetScore());
+
+		// Running onto a pad, not jumping onto it, throws him as high, and that landing scores too.
+		Place("forest_trampoline", Hero.position.x);
+		RunUntil(() => HeroState == "Telletix_High_Fall", 240);
+		RunUntil(() => HeroState == "Telletix_Land", 120);
+		Assert.Equal(2, Logic.GetScore());
 	}
 
 	[Fact]
@@ -233,7 +239,7 @@ public class PlayJobsTests : SceneTest
 		Do("run 30", "tap 1500 300");
 		RunUntil(() => Logic.hero.IsDead());
 
-		Assert.Equal("Telletix_Hit_Feet", HeroState);
+		Assert.Equal("Telletix_Hit_Belly", HeroState);
 		Assert.True(Menus.EndMenu.activeSelf);
 		LanguageManager texts = LanguageManager.Instance;
 		Assert.Equal(texts.GetText((int)ETEXT_TAG.SCORE_HUD).Text + ":1", Menus.scoreText.text);
@@ -315,10 +321,10 @@ public class PlayJobsTests : SceneTest
 			h.Hit(null, cause, new Vector2(0f, y));
 			Assert.Equal(anim, HeroState);
 		}
-		Die(HeroDeath.DIE_BOX, feet, "Telletix_Hit_Feet");
-		Die(HeroDeath.DIE_LOG, belly, "Telletix_Hit_Belly");
-		Die(HeroDeath.DIE_BASKETBALL, head, "Telletix_Hit");
-		Die(HeroDeath.DIE_BOX, feet - 0.01f, "Telletix_Hit");
+		Die(HeroDeath.DIE_PIE, feet, "Telletix_Hit_Feet");
+		Die(HeroDeath.DIE_SOCCER, belly, "Telletix_Hit_Belly");
+		Die(HeroDeath.DIE_FOOTBALL, head, "Telletix_Hit");
+		Die(HeroDeath.DIE_PIE, feet - 0.01f, "Telletix_Hit");
 		Die(HeroDeath.DIE_HEAD_OBSTACLE, feet, "Telletix_Hit");
 		Die(HeroDeath.DIE_BELLY_OBSTACLE, feet, "Telletix_Hit_Belly");
 		Die(HeroDeath.DIE_BALL_POOL, feet, "Telletix_Hit");

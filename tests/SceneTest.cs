@@ -21,6 +21,7 @@ public abstract class SceneTest
 		Facebook.Unity.FB.LogOut();
 		Engine.Reset();
 		UnityEngine.Random.InitState(1);
+		Application.platform = RuntimePlatform.Android;
 	}
 
 	/// <summary>Starts the host as the program does (a restart of the host when it already ran).</summary>

@@ -117,6 +117,22 @@ public class WorldJobsTests : SceneTest
 		Assert.False(Logic.hero.IsDead());
 	}
 
+	// An entrance without a SetPainter leaves the exit its own colour; the hand-over goes on.
+	[Fact]
+	public void ExitKeepsItsColourWhenTheEntranceHasNoPainter()
+	{
+		Play();
+		Area hq = Gen.areas[0];
+		FootballField field = (FootballField)Gen.areas[2];
+		Object.Destroy(field.entranceFromHQ.GetComponent<SetPainter>());
+		Color own = hq.exitPrefab.GetComponent<SetPainter>().color;
+		Fly(1300, () => hq.isStopped);
+		Fly(360, () => field.gameObject.activeSelf);
+		Assert.True(field.gameObject.activeSelf);
+		Assert.Equal(own, Named("hq_exit").GetComponent<SetPainter>().color);
+		Assert.Single(All<Section>(), s => s.name == "hq_exit(Clone)");
+	}
+
 	// Without the tutorial key the first area lasts two tutorials and the gap between them longer (7 s here).
 	[Fact]
 	public void FirstAreaRunsLongerByTheTutorialTimes()
@@ -193,6 +209,28 @@ public class WorldJobsTests : SceneTest
 		}
 		Assert.Equal(42f, hq.layers[0].transform.GetChild(0).localPosition.x, 2);
 		Assert.Equal(40f, hq.floor.transform.GetChild(0).localPosition.x, 2);
+	}
+
+	// Tiles with no renderer or collider of their own are measured by the colliders below them.
+	[Fact]
+	public void LayerTilesAreMeasuredByTheirChildColliders()
+	{
+		Launch();
+		ParallaxLayer layer = new GameObject("Boards").AddComponent<ParallaxLayer>();
+		layer.transform.position = Gen.areas[0].floor.transform.position;
+		layer.resetPosX = layer.transform.position.x;
+		layer.numberRepeatingElements = 4;
+		for (int i = 0; i < 4; i++) {
+			GameObject tile = new GameObject("Board" + i), box = new GameObject("Box");
+			tile.transform.SetParent(layer.transform, false);
+			box.transform.SetParent(tile.transform, false);
+			box.AddComponent<BoxCollider2D>().size = new Vector2(10f, 2f);
+		}
+		Do("run 1");
+		layer.Reset();
+		Assert.Equal(30f, layer.transform.GetChild(3).localPosition.x);
+		MoveCamera(100);
+		Assert.Equal(40f, layer.transform.GetChild(0).localPosition.x, 2);
 	}
 
 	// customWidth replaces the measured jump; a stop x ends recycling and hides children past it only where asked; walls end on windowless tiles.

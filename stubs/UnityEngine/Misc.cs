@@ -85,9 +85,14 @@ namespace UnityEngine
 
 	public enum SystemLanguage { English, German, Japanese, Unknown }
 
+	public enum RuntimePlatform { Android, IPhonePlayer }
+
 	public static class Application
 	{
 		public static int targetFrameRate;
+
+		/// <summary>The stand-in plays on an Android device unless the host names another.</summary>
+		public static RuntimePlatform platform = RuntimePlatform.Android;
 
 		/// <summary>There is no browser: the address is printed.</summary>
 		public static void OpenURL(string url)
