@@ -38,9 +38,7 @@ public class AchievementsInfo : MonoBehaviour {
 	}
 
 	string GetPlatformSpecificAchievementId(string achievementId){
-		string ios = Application.platform == RuntimePlatform.IPhonePlayer ? GetIOSAchievementWithId (achievementId) : GetAndroidAchievementWithId (achievementId);
-
-		return ios;
+		return Application.platform == RuntimePlatform.IPhonePlayer ? GetIOSAchievementWithId (achievementId) : GetAndroidAchievementWithId (achievementId);
 	}
 
 	public void UnlockAchievementWithId(string achievementId){

@@ -88,7 +88,7 @@ public class Area : MonoBehaviour {
 	private void GameStateChanged(Logic.GameState state) {
 		switch (state) {
 		case Logic.GameState.STATE_GAME:
-			if (PlayerPrefs.HasKey("showedTutorial")) {
+			if (PlayerPrefs.HasKey(GameConstants.SHOWED_TUTORIAL)) {
 				StartShowing();
 			} else {
 				StartShowing();

@@ -47,7 +47,7 @@ public class DynamicObstacleSpawner : MonoBehaviour {
 		// Integer Random.Range excludes its max, so the height is minRange to maxRange-1; x is two
 		// orthographic sizes right of the camera centre.
 		pos = new Vector3(camPos.x + Camera.main.orthographicSize * 2f, Random.Range(minRange, maxRange), pos.z);
-		GameObject newObj = Instantiate(obj) as GameObject;
+		GameObject newObj = Instantiate(obj);
 		newObj.transform.position = pos;
 		// Only one object per spawner; later trigger entries throw nothing more.
 		_wasThrown = true;

@@ -79,7 +79,7 @@ public class EndMenu : MonoBehaviour
             Destroy(child.gameObject);
         }
         foreach(IDictionary<string, object> result in scoreList) {
-             GameObject newScoreEntry = (GameObject)Instantiate(scoreEntryPanel);
+             GameObject newScoreEntry = Instantiate(scoreEntryPanel);
             // Passing false keeps the prefab's local layout rather than its world position.
             newScoreEntry.transform.SetParent(scrollLists.transform, false);
 

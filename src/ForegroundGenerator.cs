@@ -85,7 +85,7 @@ public class ForegroundGenerator : MonoBehaviour {
 			return;
 		}
 
-		GameObject newObj = Instantiate(prefab) as GameObject;
+		GameObject newObj = Instantiate(prefab);
 		_createdObjs.Add(newObj);
 		newObj.transform.parent = transform.parent;
 		Bounds cameraBounds = CameraUtils.OrthographicBounds();

@@ -143,15 +143,15 @@ public class LanguageManager : MonoBehaviour {
             // The first attribute must be a numeric id; int.Parse throws otherwise.
             int id = int.Parse(xmlTags[i].Attributes[0].Value);
             // Turns literal backslash-n sequences from the file into real line breaks.
-            string en = xmlTags[i].Element.Replace("\\n", "\n");
+            string text = xmlTags[i].Element.Replace("\\n", "\n");
             Vector2 scale = Vector2.one;
 
             // Entries are overwritten, never cleared, so ids missing from the new file keep the
             // previous language's text.
             if (_textData.ContainsKey(id)) {
-                _textData[id] = new TextData(id, en, scale);
+                _textData[id] = new TextData(id, text, scale);
             } else {
-                _textData.Add(id, new TextData(id, en, scale));
+                _textData.Add(id, new TextData(id, text, scale));
             }
         }
     }

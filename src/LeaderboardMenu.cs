@@ -24,7 +24,7 @@ public class LeaderboardMenu : MonoBehaviour {
     /// </summary>
     private void ScoreCallback (IGraphResult r) {
         if (r.ResultDictionary != null) {
-            System.Collections.Generic.IList<object> scoreList = r.ResultDictionary["data"] as System.Collections.Generic.IList<object>;
+            IList<object> scoreList = r.ResultDictionary["data"] as IList<object>;
             ProcessScores (scoreList);
         } else {
             FacebookLogger.Warn ("Failed to load permissions for access token");

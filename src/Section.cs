@@ -39,9 +39,7 @@ public class Section : MonoBehaviour
 
     public float GetRightmostX()
     {
-        float rightmostX = -99999;
-        rightmostX = GetRightmostXAux(transform);
-        return rightmostX;
+        return GetRightmostXAux(transform);
     }
 
     float GetRightmostXAux(Transform t)

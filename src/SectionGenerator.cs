@@ -69,7 +69,7 @@ public class SectionGenerator : MonoBehaviour
         if (_activeArea.entrancePrefab != null)
         {
             GameObject section = _activeArea.EntranceForAreaType(type);
-            GameObject newSection = (GameObject)Instantiate(section);
+            GameObject newSection = Instantiate(section);
             _activeSection = newSection.GetComponent<Section>();
             _activeSection.SetPosition(_lastFilledX);
             _previousGeneratedPrefab = section;
@@ -101,7 +101,7 @@ public class SectionGenerator : MonoBehaviour
             section = GetSection();
         }
 
-        GameObject newSection = (GameObject)Instantiate(section);
+        GameObject newSection = Instantiate(section);
         _activeSection = newSection.GetComponent<Section>();
         _activeSection.SetPosition(_lastFilledX);
 
@@ -226,7 +226,7 @@ public class SectionGenerator : MonoBehaviour
         // SwitchArea must run first so that _previousArea is the area being left and the exit
         // matches the new area's type.
         SwitchArea();
-        GameObject createdExitSection = (GameObject)Instantiate(_previousArea.ExitForAreaType(_activeArea.areaType));
+        GameObject createdExitSection = Instantiate(_previousArea.ExitForAreaType(_activeArea.areaType));
         _lastAreaSection = createdExitSection.GetComponent<Section>();
         Vector3 origPos = createdExitSection.transform.localPosition;
         createdExitSection.transform.localPosition = new Vector3(atX, origPos.y, origPos.z);
