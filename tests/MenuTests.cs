@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuJobsTests : SceneTest
+public class MenuTests : SceneTest
 {
 	// Tutorial seen: play, jump once (score 1), die on the first obstacle and wait for the end menu's scores.
 	static readonly string[] PlayAndDie = { "click MainMenu.PlayButtonClicked", "run 60", "tap 1500 300", "run 400" };
@@ -43,7 +43,6 @@ public class MenuJobsTests : SceneTest
 		Assert.NotEqual("Avatar", row.avatar.sprite.name);
 	}
 
-	// Job 1.
 	[Fact]
 	public void LaunchShowsMainMenuInSavedLanguageWithBestScoreAndOneInterstitial()
 	{
@@ -67,7 +66,7 @@ public class MenuJobsTests : SceneTest
 		Assert.Equal(1, Count("Chartboost: interstitial"));
 	}
 
-	// Job 10: not logged in, the end menu says so; logged in, the posted scores in rank order.
+	// Not logged in, the end menu says so; logged in, the posted scores in rank order.
 	[Fact]
 	public void EndMenuListsPostedScoresInRankOrderOnceLoggedIn()
 	{
@@ -90,7 +89,6 @@ public class MenuJobsTests : SceneTest
 		AssertRow(rows[1], "Ann", 2, 1, true);
 	}
 
-	// Job 11.
 	[Fact]
 	public void RestartReloadsAndRunsAtOnceWithoutTheMainMenuHide()
 	{
@@ -110,7 +108,7 @@ public class MenuJobsTests : SceneTest
 		Assert.Equal("Telletix_Run", HeroState);
 	}
 
-	// Job 12: the three ways home.
+	// The three ways home.
 	[Fact]
 	public void HomeReloadsToTheMainMenuKeepingOneSoundManager()
 	{
@@ -128,7 +126,6 @@ public class MenuJobsTests : SceneTest
 		Assert.True(sound.music.isPlaying);
 	}
 
-	// Job 13.
 	[Fact]
 	public void PauseFreezesPlayAndLeavingResumesThreeSecondsLater()
 	{
@@ -164,7 +161,7 @@ public class MenuJobsTests : SceneTest
 		Assert.False(Logic.isPaused);
 	}
 
-	// Job 14: options switches kept after a host restart, then switched back on the pause menu.
+	// Options switches kept after a host restart, then switched back on the pause menu.
 	[Fact]
 	public void SoundAndMusicSwitchesFlipAreSavedAndShown()
 	{
@@ -190,7 +187,7 @@ public class MenuJobsTests : SceneTest
 		Assert.Equal(1, EncryptedPlayerPrefs.GetInt(GameConstants.SOUND_ENABLED));
 	}
 
-	// Job 15: device language first, then both ways round, wrapping at each end.
+	// Device language first, then both ways round, wrapping at each end.
 	[Fact]
 	public void LanguagesCycleBothWaysReloadTextsAndAreSaved()
 	{
@@ -216,7 +213,6 @@ public class MenuJobsTests : SceneTest
 		Assert.Equal(RegionInfo.CurrentRegion.TwoLetterISORegionName, LanguageManager.CountryCode());
 	}
 
-	// Job 16.
 	[Fact]
 	public void FacebookLogInHidesTheMainButtonSavesTheIdAndOptionsButtonToggles()
 	{
@@ -235,7 +231,6 @@ public class MenuJobsTests : SceneTest
 		Assert.Equal("Logout", label.text);
 	}
 
-	// Job 17.
 	[Fact]
 	public void GameServicesSignInAtStartShowTheLeaderboardAndSignOut()
 	{
@@ -255,7 +250,7 @@ public class MenuJobsTests : SceneTest
 		Assert.Equal(2, Count("Play Games: signed out"));
 	}
 
-	// Job 18: not logged in (the logged-in rows: ScoresListRanksByOrderColoursOwnRowAndRebuilds).
+	// Not logged in (the logged-in rows: ScoresListRanksByOrderColoursOwnRowAndRebuilds).
 	[Fact]
 	public void BriteTraScreenShowsTitleLoginTextAndOpensItsLinks()
 	{
@@ -271,7 +266,6 @@ public class MenuJobsTests : SceneTest
 			"https://www.snapchat.com/add/britetra" }, Engine.Printed.Where(l => l.StartsWith("OpenURL ")).Select(l => l.Substring(8)));
 	}
 
-	// Job 19.
 	[Fact]
 	public void ShareTweetsTheEscapedScoreMessageAndSharesTheGooglePlayLink()
 	{
@@ -283,7 +277,6 @@ public class MenuJobsTests : SceneTest
 		Assert.True(Printed("Facebook: share link https://play.google.com/store/apps/details?id=com.example.runner"));
 	}
 
-	// Job 27.
 	[Fact]
 	public void DebugOptionsChangeWhatTheyNameAndReadBack()
 	{
@@ -306,7 +299,6 @@ public class MenuJobsTests : SceneTest
 		Assert.Equal(0, EncryptedPlayerPrefs.GetInt(GameConstants.BEST_SCORE_KEY));
 	}
 
-	// Job 28.
 	[Fact]
 	public void ScreenshotWritesAScreenSizedPngAndWarnsWhenOverriding()
 	{

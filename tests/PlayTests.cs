@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class PlayJobsTests : SceneTest
+public class PlayTests : SceneTest
 {
 	readonly SortedDictionary<float, string> placed = new SortedDictionary<float, string>();
 

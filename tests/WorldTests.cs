@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class WorldJobsTests : SceneTest
+public class WorldTests : SceneTest
 {
 	static SectionGenerator Gen { get { return Logic.sectionGenerator; } }
 
