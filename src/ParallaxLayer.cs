@@ -92,6 +92,7 @@ public class ParallaxLayer : MonoBehaviour
             BoxCollider2D layerCollider = _colliders[i];
 
             bool isVisible = false;
+            Collider2D[] childColliders = null;
             if (layerRenderer)
             {
                 isVisible = layerRenderer.isVisible;
@@ -117,7 +118,7 @@ public class ParallaxLayer : MonoBehaviour
             //there are levels where the child has a spritesheet with a box collider2D for the entire spritesheet
             else
             {
-                var childColliders = layerChild.GetComponentsInChildren<Collider2D>();
+                childColliders = layerChild.GetComponentsInChildren<Collider2D>();
                 isVisible = CameraUtils.IsVisible2D(childColliders);
                 float r = layerChild.position.x + childColliders[0].bounds.size.x;
                 if (r > _lastX && isVisible)
@@ -145,7 +146,7 @@ public class ParallaxLayer : MonoBehaviour
             }
             else
             {
-                size = layerCollider ? layerCollider.bounds.size : layerChild.GetComponentInChildren<Collider2D>().bounds.size;
+                size = layerCollider ? layerCollider.bounds.size : childColliders[0].bounds.size;
                 halfOfLayerWidth = numberRepeatingElements * size.x;
             }
 
